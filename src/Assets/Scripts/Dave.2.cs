@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum Power 
+{
+    Shockwave,
+    MagicRay,
+    Heal
+}

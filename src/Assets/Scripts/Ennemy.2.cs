@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum EnnemyType
+{
+    MinionBasis,
+    MinionMasked,
+    MinionMaster,
+    FinalBoss
+};
