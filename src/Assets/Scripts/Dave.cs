@@ -62,6 +62,7 @@ public class Dave : Entity
 
     private Transform getNearestEnnemy()
     {
+        m_ennemies = new List<Ennemy>(FindObjectsOfType<Ennemy>());
         if(m_ennemies == null || m_ennemies.Count==0)
         {
             return null;
