@@ -82,7 +82,7 @@ public class Jobs : Play
         Begin(0, 2);
         EnterRoom0();
         var minion = Enemies[0];
-        Do("press Fire2", "wait 1.2");
+        Do("fps 200", "press Fire2", "wait 1.2");
         Assert.Equal(1, Seen("Shockwave destroyed"));
         Assert.False(minion.Activated);
         Do("axis Vertical 1", "wait 5");
@@ -126,6 +126,13 @@ public class Jobs : Play
         Assert.Equal(1, GameManager.m_currentRoom);
         Assert.Equal(1, Seen("Door1 animator: Close"));
         Assert.Equal(1, Seen("MinionMasked spawned at (-5.0, 0.0, 38.0)"));
+        Assert.Equal(1, Seen("MinionMaster spawned at (5.0, 0.0, 38.0)"));
+        var room1 = Enemies.Where(e => e.TypeEnnemy != EnnemyType.MinionBasis).ToArray();
+        Assert.Equal(2, room1.Length);
+        room1[0].takeDamages(100);
+        Assert.Equal(0, Seen("Door2 animator: Open"));
+        room1[1].takeDamages(100);
+        Assert.Equal(1, Seen("Door2 animator: Open"));
     }
 
     [Fact]

@@ -19,6 +19,7 @@ public abstract class Play : IDisposable
         GameManager.m_gameStarted = false;
         GameManager.m_currentRoomManager = null;
         Engine.Out = seen;
+        Engine.FrameTime = 0.02f;
         Game.Start();
         Do("axis Horizontal 0", "axis Vertical 0");
     }

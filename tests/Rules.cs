@@ -49,6 +49,7 @@ public class PowerRules : Play
         EnterRoom0();
         Do("axis Vertical -1", "press Fire2", "wait 0.1", "axis Vertical 0", "wait 1.5");
         Assert.Equal((1, 1), (Seen("MagicRay shown"), Seen("MagicRay hidden")));
+        Assert.True(Dave.transform.forward.z < -0.99f);
         Assert.Single(Enemies);
         Assert.Equal(1, Seen("Boat0 shown"));
         Do("press Fire2", "wait 0.5");

@@ -17,6 +17,7 @@ namespace UnityEngine
         public static TextWriter Out = Console.Out;
         public static string SceneName { get; private set; }
         public static bool Quitting;
+        public static float FrameTime = 0.02f; // one frame's deltaTime; physics steps stay every 0.02 s
 
         internal static readonly List<GameObject> Objects = new List<GameObject>();
         internal static readonly List<Coroutine> Coroutines = new List<Coroutine>();
@@ -24,6 +25,9 @@ namespace UnityEngine
         internal static readonly Dictionary<string, float> Axes = new Dictionary<string, float>();
         internal static HashSet<string> Pressed = new HashSet<string>(), Down = new HashSet<string>();
         internal static int Frame;
+        internal static double Now;
+        static float physics;
+        const float FixedStep = 0.02f;
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
         static string pendingScene;
         static int building;
@@ -62,13 +66,14 @@ namespace UnityEngine
 
         public static void Run(float seconds)
         {
-            for (int i = (int)Math.Round(seconds / Time.deltaTime); i > 0 && !Quitting; i--) Step();
+            for (int i = (int)Math.Round(seconds / FrameTime); i > 0 && !Quitting; i--) Step();
         }
 
         // One frame: what is created during it joins the next one.
         static void Step()
         {
             Frame++;
+            Now += FrameTime;
             (Down, Pressed) = (Pressed, Down);
             Pressed.Clear();
             var objects = Objects.ToArray();
@@ -81,7 +86,12 @@ namespace UnityEngine
                     s.Send("Start");
                 }
             }
-            Triggers(objects);
+            // The fixed physics steps due in this frame: none when frames come faster than 0.02 s.
+            for (physics += FrameTime; physics >= FixedStep - 1e-4f; physics -= FixedStep)
+            {
+                Triggers(objects);
+                Resume(c => c.wait is WaitForFixedUpdate);
+            }
             foreach (var s in scripts) if (s.Live && s.started) s.Send("Update");
             Resume(c => c.wait is WaitForSeconds ? Time.time >= c.until - 1e-4f : c.wait == null && c.frame < Frame);
             foreach (var a in objects.SelectMany(o => o.components.OfType<Animator>()).ToArray()) a.Tick();
@@ -207,10 +217,12 @@ namespace UnityEngine
 
     public class WaitForEndOfFrame { }
 
+    public class WaitForFixedUpdate { }
+
     public static class Time
     {
-        public static float deltaTime => 0.02f;
-        public static float time => Engine.Frame * deltaTime;
+        public static float deltaTime => Engine.FrameTime;
+        public static float time => (float)Engine.Now;
     }
 
     public static class Input

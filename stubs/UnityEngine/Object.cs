@@ -168,13 +168,21 @@ namespace UnityEngine
             get => rotation * Vector3.forward;
             set
             {
-                if (value.magnitude == 0) return;
+                if (value.magnitude == 0)
+                {
+                    Engine.Print("Look rotation viewing vector is zero");
+                    eulerAngles = Vector3.zero;
+                    return;
+                }
                 var n = value * (1 / value.magnitude);
                 eulerAngles = new Vector3(-MathF.Asin(n.y) * 180 / MathF.PI, MathF.Atan2(n.x, n.z) * 180 / MathF.PI, 0);
             }
         }
 
         public void LookAt(Transform target) => LookAt(target.position);
-        public void LookAt(Vector3 worldPosition) => forward = worldPosition - position;
+        public void LookAt(Vector3 worldPosition)
+        {
+            if ((worldPosition - position).magnitude > 0) forward = worldPosition - position;
+        }
     }
 }

@@ -284,7 +284,10 @@ public class Dave : Entity
             m_moveDirection.x = Input.GetAxis("Horizontal");
             m_moveDirection.z = Input.GetAxis("Vertical");
 
-            transform.forward = m_moveDirection;
+            if (m_moveDirection.x != 0 || m_moveDirection.z != 0)
+            {
+                transform.forward = m_moveDirection;
+            }
             m_moveDirection = Vector3.zero;
 
             return;

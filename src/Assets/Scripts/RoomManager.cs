@@ -64,12 +64,15 @@ public class RoomManager : MonoBehaviour
         {
             case EnnemyType.MinionBasis:
                 path += "MinionBasis";
+                m_basisEnnemies -= 1;
                 break;
             case EnnemyType.MinionMasked:
                 path += "MinionMasked";
+                m_maskedEnnemies -= 1;
                 break;
             case EnnemyType.MinionMaster:
                 path += "MinionMaster";
+                m_masterEnnemies -= 1;
                 break;
             default:
                 path += "MinionBasis";
@@ -99,24 +102,10 @@ public class RoomManager : MonoBehaviour
         e.onEnnemyDefeated.RemoveListener(ennemyDefeated);
         m_currentEnnemies -= 1;
 
-        switch (e.TypeEnnemy) {
-            case EnnemyType.MinionBasis:
-                m_basisEnnemies -= 1;
-                break;
-            case EnnemyType.MinionMasked:
-                m_maskedEnnemies -= 1;
-                break;
-            case EnnemyType.MinionMaster:
-                m_masterEnnemies -= 1;
-                break;
-        
-        } 
-        
-
         if (m_basisEnnemies>0 || m_maskedEnnemies >0 || m_masterEnnemies > 0 ) { 
                 trySpawnEnnemy();
         }
-        else
+        else if (m_currentEnnemies == 0)
         {
             roomClean();
         }
@@ -133,7 +122,7 @@ public class RoomManager : MonoBehaviour
         {
             SpawnEnnemy(EnnemyType.MinionMaster);
         }
-        else
+        else if (m_currentEnnemies == 0)
         {
             roomClean();
         }

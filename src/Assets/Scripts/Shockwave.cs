@@ -11,7 +11,7 @@ public class Shockwave : MonoBehaviour
 
     private System.Collections.IEnumerator WaitAndDestroy()
     {
-        yield return new WaitForEndOfFrame();
+        yield return new WaitForFixedUpdate();
         Destroy(gameObject);
     }
 
