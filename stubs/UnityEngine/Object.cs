@@ -182,7 +182,8 @@ namespace UnityEngine
         public void LookAt(Transform target) => LookAt(target.position);
         public void LookAt(Vector3 worldPosition)
         {
-            if ((worldPosition - position).magnitude > 0) forward = worldPosition - position;
+            var direction = worldPosition - position;
+            if (direction.magnitude > 0) forward = direction;
         }
     }
 }
