@@ -98,13 +98,13 @@ public class Dave : Entity
         return target;
     }
 
-    public void initDave(Caracteristics m_caracs)
+    public void initDave(Caracteristics caracs)
     {
-        m_life = m_maxLife = m_caracs.LifeAmount;
-        m_resistance = m_caracs.Resistance;
-        m_strenght = m_caracs.Attack;
+        m_life = m_maxLife = caracs.LifeAmount;
+        m_resistance = caracs.Resistance;
+        m_strenght = caracs.Attack;
 
-        m_power = m_caracs.Power;
+        m_power = caracs.Power;
     }
 
     protected override void initAnimator()

@@ -41,9 +41,9 @@ public class RoomManager : MonoBehaviour
 
     public GameObject RespawnPoint { get { return m_PlayerRespawn; } }
 
-    private GameObject getMoreFarSpawnLocation()
+    private GameObject getNextSpawnLocation()
     {
-        GameObject furthest = m_spawners[m_indexSpawner];
+        GameObject next = m_spawners[m_indexSpawner];
         if(m_indexSpawner < m_spawners.Length-1)
         {
             m_indexSpawner++;
@@ -52,7 +52,7 @@ public class RoomManager : MonoBehaviour
         {
             m_indexSpawner = 0;
         }
-        return furthest;
+        return next;
     }
     private void SpawnEnnemy(EnnemyType level)
     {
@@ -81,14 +81,14 @@ public class RoomManager : MonoBehaviour
 
         ennemy = Resources.Load(path) as GameObject;
 
-        GameObject spawn = getMoreFarSpawnLocation();
+        GameObject spawn = getNextSpawnLocation();
 
         ennemy = Instantiate(ennemy, spawn.transform.position, spawn.transform.rotation);
 
-        var maskEnnemy = ennemy.GetComponent<Ennemy>();
+        var spawnedEnnemy = ennemy.GetComponent<Ennemy>();
 
-        maskEnnemy.Activated = true;
-        maskEnnemy.onEnnemyDefeated.AddListener(ennemyDefeated);
+        spawnedEnnemy.Activated = true;
+        spawnedEnnemy.onEnnemyDefeated.AddListener(ennemyDefeated);
  
         m_currentEnnemies += 1;
         if (m_currentEnnemies < m_maxEnnemy) { 
