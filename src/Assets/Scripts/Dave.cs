@@ -125,7 +125,7 @@ public class Dave : Entity
 
         base.takeDamages(damages);
 
-        float percent = ((float)m_life / (float)m_maxLife) * 100;
+        float percent = ((float)m_life / m_maxLife) * 100;
         onLifeUpdated.Invoke(percent);
 
         if (!m_dabbing) { 

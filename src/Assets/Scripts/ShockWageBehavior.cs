@@ -17,7 +17,7 @@ public class ShockWageBehavior : StateMachineBehaviour
         {
             m_shockwaveOn = true;
             GameObject original = Resources.Load("Powers/Shockwave") as GameObject;
-            GameObject clone = Instantiate(original, animator.transform.position, animator.transform.rotation);
+            Instantiate(original, animator.transform.position, animator.transform.rotation);
 
         }
     }
